@@ -590,12 +590,12 @@ public class GameManager : MonoBehaviour
 
 
     /// <summary>
-    /// Finishing the highest unlocked stage raises "UnlockNumber" to that stage plus one; replaying
-    /// an earlier stage changes nothing.
+    /// Finishing the highest unlocked stage before the last raises "UnlockNumber" to that stage plus
+    /// one; replaying an earlier stage changes nothing.
     /// </summary>
     public void CheckAndUnlockNextLevel()
     {
-        if (PlayerPrefs.GetInt("LevelToLoad", 0) < 6)
+        if (PlayerPrefs.GetInt("LevelToLoad", 0) < 4)
             if (PlayerPrefs.GetInt("LevelToLoad", 0) >= PlayerPrefs.GetInt("UnlockNumber", 0))
             {
                 Debug.Log("in the unlocking");

@@ -98,8 +98,8 @@ public class PlayCarSound : MonoBehaviour{
 	// Update is called once per frame
 	void Update () {
 
-        // If the game is in its instruction state and the engine sound is not playing then start it
-		if (GameManager.instance.gameState == GameManager.eGameStates.INSTRUCTION && !accelerationSound.isPlaying) {
+        // If the game is in play and the engine sound is not playing then start it
+		if (GameManager.instance.gameState == GameManager.GameState.start && !accelerationSound.isPlaying) {
 			accelerationSound.clip = accelClip;
 			accelerationSound.Play();
  

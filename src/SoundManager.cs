@@ -135,11 +135,17 @@ public class SoundManager : MonoBehaviour
 
     public void PlayLevelCompleteSound()
     {
-
+        if (levelCompleteSound)
+        {
+            audioSource.PlayOneShot(levelCompleteSound);
+        }
     }
     public void PlayLevelFailedSound()
     {
-
+        if (levelFailSound)
+        {
+            audioSource.PlayOneShot(levelFailSound);
+        }
     }
     public void PlayObjectiveAchievedSound()
     {
