@@ -70,7 +70,7 @@ namespace UnityEngine
             {
                 if (!r.owner || !r.owner.gameObject.activeInHierarchy)
                     r.stopped = true;
-                else if (r.Ready())
+                else if (!r.stopped && r.Ready())
                     Resume(r);
             }
             routines.RemoveAll(r => r.stopped);
