@@ -80,23 +80,25 @@ public static class Commands
 
     static void Tap(string name, TextWriter output)
     {
-        Button button = Engine.roots.SelectMany(r => r.GetComponentsInChildren<Button>()).FirstOrDefault(b => b.gameObject.name == name);
-        if (button == null)
-            output.WriteLine("no button " + name + " on the screen");
-        else if (!button.interactable)
-            output.WriteLine(name + " cannot be tapped");
-        else
+        Engine.Frame(Finger(), tap: () =>
         {
-            try
+            Button button = Engine.roots.SelectMany(r => r.GetComponentsInChildren<Button>()).FirstOrDefault(b => b.gameObject.name == name);
+            if (button == null)
+                output.WriteLine("no button " + name + " on the screen");
+            else if (!button.interactable)
+                output.WriteLine(name + " cannot be tapped");
+            else
             {
-                button.onClick.Invoke();
+                try
+                {
+                    button.onClick.Invoke();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
-            catch (Exception e)
-            {
-                Debug.LogException(e);
-            }
-        }
-        Engine.Frame(Finger());
+        });
     }
 
     /// <summary>

@@ -32,6 +32,7 @@ public static partial class Scenes
         Add("MainMenu", MainMenu);
         Add("Tutorial", Tutorial);
         Add("GamePlay", GamePlay);
+        RegisterOtherScenes();
         for (int n = 1; n <= 5; n++)
         {
             int stage = n;
@@ -154,15 +155,17 @@ public static partial class Scenes
         menu.speed = 1f;
         GameObject canvas = Make("Canvas");
         menu.mainMenuPanel = Make("MainMenuPanel", canvas);
-        menu.logo = Picture(menu.mainMenuPanel, "Logo").gameObject;
+        // The logo is the developer's hidden check that analytics events go out.
+        menu.logo = Tappable(menu.mainMenuPanel, "Logo", menu.AnalyticsCheck);
         menu.playButton = Tappable(menu.mainMenuPanel, "Play", menu.OnPlay);
         menu.playButton.AddComponent<Animation>();
         Tappable(menu.mainMenuPanel, "More Apps", menu.OnMoreApps);
-        Tappable(menu.mainMenuPanel, "Exit", menu.OnExit);
+        // The play button's animation stops while the exit panel is up and plays again after No.
+        Tappable(menu.mainMenuPanel, "Exit", menu.OnExit).GetComponent<Button>().onClick.AddListener(menu.sa);
         Tappable(menu.mainMenuPanel, "Help", menu.OnHelp);
         menu.exitPanel = Make("ExitPanel", canvas, false);
         Tappable(menu.exitPanel, "Yes", menu.OnExitYes);
-        Tappable(menu.exitPanel, "No", menu.OnExitNo);
+        Tappable(menu.exitPanel, "No", menu.OnExitNo).GetComponent<Button>().onClick.AddListener(menu.pa);
         menu.notificationPanel = Make("NotificationPanel", canvas, false);
         menu.notificationText = Label(menu.notificationPanel, "NotificationText");
         Tappable(menu.notificationPanel, "OK", menu.OnOkayNotification);

@@ -51,20 +51,22 @@ namespace UnityEngine
         public static IEnumerable<GameObject> roots => all.Where(c => c is Transform t && t.parent == null && c).Select(c => c.gameObject).ToList();
 
         /// <summary>
-        /// Runs one frame with at most one finger and the keys held.
+        /// Runs one frame with at most one finger and a key held; a tap on the screen is handled
+        /// where the EventSystem handles it, after Start and before Update.
         /// </summary>
-        public static void Frame(Touch? touch = null, params KeyCode[] keys)
+        public static void Frame(Touch? touch = null, KeyCode? key = null, Action tap = null)
         {
             frameCount++;
             Input.touch = touch;
-            Input.keys = new HashSet<KeyCode>(keys);
+            Input.keys = key is KeyCode held ? new HashSet<KeyCode> { held } : new HashSet<KeyCode>();
             Time.unscaledTime += 1f / 60f;
             Time.deltaTime = Time.timeScale / 60f;
             Time.time += Time.deltaTime;
 
             Physics();
-            SendDrag(touch);
             ForEachBehaviour(b => { if (!b.started) { b.started = true; Send(b, "Start"); } });
+            SendDrag(touch);
+            tap?.Invoke();
             ForEachBehaviour(b => Send(b, "Update"));
             foreach (Routine r in routines.ToList())
             {
