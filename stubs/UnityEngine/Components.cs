@@ -11,10 +11,7 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force,
-        Acceleration,
-        Impulse,
-        VelocityChange
+        Force
     }
 
     /// <summary>
@@ -25,7 +22,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 centerOfMass;
         public bool isKinematic;
-        public float mass = 1f;
 
         public Quaternion rotation
         {
@@ -33,7 +29,10 @@ namespace UnityEngine
             set => transform.rotation = value;
         }
 
-        public void AddForce(Vector3 force) => velocity += force / mass * Time.deltaTime;
+        /// <summary>
+        /// Changes the velocity by force / mass (1 here) times the frame's time.
+        /// </summary>
+        public void AddForce(Vector3 force) => velocity += force * Time.deltaTime;
     }
 
     public class Collider : Component

@@ -114,7 +114,6 @@ namespace UnityEngine
                 float ez = (float)(2.0 * Math.Atan2(r.z, r.w) * 180.0 / Math.PI);
                 return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
             }
-            set => this = Euler(value);
         }
 
         private static float Wrap(float degrees)
@@ -175,7 +174,6 @@ namespace UnityEngine
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
-        public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
         public static float Abs(float f) => Math.Abs(f);
         public static float Tan(float f) => (float)Math.Tan(f);
@@ -230,9 +228,6 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b) : this(r, g, b, 1f)
-        {
-        }
 
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color blue => new Color(0f, 0f, 1f, 1f);
@@ -249,6 +244,5 @@ namespace UnityEngine
         private static readonly System.Random Rng = new System.Random();
 
         public static float Range(float min, float max) => min + (float)Rng.NextDouble() * (max - min);
-        public static int Range(int min, int max) => max > min ? Rng.Next(min, max) : min;
     }
 }
