@@ -123,6 +123,13 @@ public static class Commands
             line += " fill " + image.fillAmount.ToString("F2", CultureInfo.InvariantCulture);
         if (go.GetComponent<Button>() is Button button)
             line += button.interactable ? " [button]" : " [button, cannot be tapped]";
+        if (go.GetComponent<AudioSource>() is AudioSource audio)
+        {
+            if (audio.isPlaying)
+                line += " playing " + audio.playingName + (audio.pitch != 1f ? " pitch " + audio.pitch.ToString("F2", CultureInfo.InvariantCulture) : "");
+            if (audio.mute)
+                line += " muted";
+        }
         if (t.position != Vector3.zero)
             line += " at " + t.position;
         Vector3 angles = t.rotation.eulerAngles;

@@ -95,8 +95,16 @@ namespace UnityEngine
 
         bool m_Playing;
         float m_PlayEnd, m_OneShotEnd;
+        string m_OneShotName;
 
-        public bool isPlaying => gameObject.activeInHierarchy && ((m_Playing && (loop || Time.unscaledTime < m_PlayEnd)) || Time.unscaledTime < m_OneShotEnd);
+        bool playRuns => m_Playing && (loop || Time.unscaledTime < m_PlayEnd);
+
+        public bool isPlaying => gameObject.activeInHierarchy && (playRuns || Time.unscaledTime < m_OneShotEnd);
+
+        /// <summary>
+        /// For the start's screen: the clip Play started, else the last one-shot's while it lasts.
+        /// </summary>
+        public string playingName => playRuns ? clip.name : m_OneShotName;
 
         public void Play()
         {
@@ -112,8 +120,10 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip oneShot)
         {
-            if (oneShot)
-                m_OneShotEnd = Math.Max(m_OneShotEnd, Time.unscaledTime + oneShot.length);
+            if (!oneShot)
+                return;
+            m_OneShotEnd = Math.Max(m_OneShotEnd, Time.unscaledTime + oneShot.length);
+            m_OneShotName = oneShot.name;
         }
     }
 
