@@ -72,8 +72,8 @@ public class Camera_Script : MonoBehaviour {
 
                 distanceBetweenPlayers = _distanceBetweenPlayers.magnitude;
                 // This is the distance at which half the player gap fits the view. With players 10
-                // apart, 16:9 and 60° FOV: 5 / (0.5625 * 0.577) ≈ 15.4.
-                cameraDistance = (distanceBetweenPlayers / 2) / (aspectRatio * tanFov);
+                // apart, 16:9 and 60° FOV: 5 * 0.5625 / 0.577 ≈ 4.9.
+                cameraDistance = (distanceBetweenPlayers / 2) * aspectRatio / tanFov;
 
                 // If the camera sits exactly on the middle point, this direction is zero and the
                 // margin has no effect.

@@ -595,11 +595,11 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void CheckAndUnlockNextLevel()
     {
-        if (PlayerPrefs.GetInt("LevelToLoad", 0) < 4)
-            if (PlayerPrefs.GetInt("LevelToLoad", 0) >= PlayerPrefs.GetInt("UnlockNumber", 0))
+        if (currentLevelIndex < 4)
+            if (currentLevelIndex >= PlayerPrefs.GetInt("UnlockNumber", 0))
             {
                 Debug.Log("in the unlocking");
-                PlayerPrefs.SetInt("UnlockNumber", (PlayerPrefs.GetInt("LevelToLoad", 0) + 1));
+                PlayerPrefs.SetInt("UnlockNumber", (currentLevelIndex + 1));
                 Debug.Log(PlayerPrefs.GetInt("UnlockNumber", 0));
             }
         PlayerPrefs.Save();

@@ -98,10 +98,11 @@ public class PlayCarSound : MonoBehaviour{
 	// Update is called once per frame
 	void Update () {
 
-        // If the game is in play and the engine sound is not playing then start it
+        // If the game is in play and the engine sound is not playing then start it, with the idle loop
 		if (GameManager.instance.gameState == GameManager.GameState.start && !accelerationSound.isPlaying) {
 			accelerationSound.clip = accelClip;
 			accelerationSound.Play();
+			idleSound.Play();
  
 		}
 	}

@@ -110,9 +110,6 @@ public class SoundManager : MonoBehaviour
             if (audio != null)
             {
                 audio.mute = true;
-                // Deactivating the object stops playback entirely, and sources on that object stay
-                // silent until ResumeSound reactivates it.
-                audio.gameObject.SetActive(false);
                 
             }
         }
@@ -126,7 +123,6 @@ public class SoundManager : MonoBehaviour
             if (audio != null)
             {
                 audio.mute = false;
-                audio.gameObject.SetActive(true);
             }
 
 

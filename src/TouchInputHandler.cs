@@ -85,6 +85,7 @@ public class TouchInputHandler : MonoBehaviour
                     car.SetRotation(false);
                     break;
                 case TouchPhase.Ended:
+                case TouchPhase.Canceled:
                     endPosition = touch.position;
                     car.SetRotation(false);
                     car.steerHealper = 1f;

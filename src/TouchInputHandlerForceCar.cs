@@ -91,6 +91,7 @@ public class TouchInputHandlerForceCar : MonoBehaviour
                     car.SetRotation(false);
                     break;
                 case TouchPhase.Ended:
+                case TouchPhase.Canceled:
                     car.SetRotation(false);
                     endPosition = touch.position;
                    

@@ -226,9 +226,9 @@ public class UIManager : MonoBehaviour
         
         Ads.instance.ShowInterstitial_SE();
        
-        // The level name comes from the saved "LevelToLoad" index, and the score is the number of
+        // The level name comes from the stage being played, and the score is the number of
         // launches made.
-        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, "Level_" + PlayerPrefs.GetInt("LevelToLoad", 0), GameManager.instance.carTurnCounter);
+        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, "Level_" + GameManager.instance.currentLevelIndex, GameManager.instance.carTurnCounter);
 
         
         if(!PlayerPrefs.HasKey("RateUs"))
@@ -250,7 +250,7 @@ public class UIManager : MonoBehaviour
     public void OnLevelFail()
     {
         Ads.instance.checkToShowAddOrNot();
-        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Fail, "Level_" + PlayerPrefs.GetInt("LevelToLoad", 0),GameManager.instance.carTurnCounter);
+        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Fail, "Level_" + GameManager.instance.currentLevelIndex,GameManager.instance.carTurnCounter);
 
         ChangeUiState(UI_State.levelfail);
     }

@@ -217,8 +217,10 @@ public class GameTests : PlayTest
         Assert.Equal("GamePlay", Scene);
         Assert.Same(first, Get<SoundManager>());
         Assert.False(first.backgroundSoundSource.isPlaying);
+        first.fix();
         first.StopSound();
-        Assert.True(first.backgroundSoundSource.mute);
+        Assert.True(first.backgroundSoundSource.mute && Source("Acceleration Sound").mute);
+        Assert.True(first.gameObject.activeSelf && Find("Acceleration Sound").activeSelf);
         first.ResumeSound();
         Assert.False(first.backgroundSoundSource.mute);
         first.PlayObjectiveAchievedSound();

@@ -383,7 +383,8 @@ namespace UnityEngine
         Began,
         Moved,
         Stationary,
-        Ended
+        Ended,
+        Canceled
     }
 
     public enum KeyCode
