@@ -161,11 +161,11 @@ public static partial class Scenes
         menu.playButton.AddComponent<Animation>();
         Tappable(menu.mainMenuPanel, "More Apps", menu.OnMoreApps);
         // The play button's animation stops while the exit panel is up and plays again after No.
-        Tappable(menu.mainMenuPanel, "Exit", menu.OnExit).GetComponent<Button>().onClick.AddListener(menu.sa);
+        Tappable(menu.mainMenuPanel, "Exit", menu.OnExit).GetComponent<Button>().onClick.AddListener(menu.StopPlayButtonAnimation);
         Tappable(menu.mainMenuPanel, "Help", menu.OnHelp);
         menu.exitPanel = Make("ExitPanel", canvas, false);
         Tappable(menu.exitPanel, "Yes", menu.OnExitYes);
-        Tappable(menu.exitPanel, "No", menu.OnExitNo).GetComponent<Button>().onClick.AddListener(menu.pa);
+        Tappable(menu.exitPanel, "No", menu.OnExitNo).GetComponent<Button>().onClick.AddListener(menu.PlayPlayButtonAnimation);
         menu.notificationPanel = Make("NotificationPanel", canvas, false);
         menu.notificationText = Label(menu.notificationPanel, "NotificationText");
         Tappable(menu.notificationPanel, "OK", menu.OnOkayNotification);

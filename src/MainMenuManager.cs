@@ -188,11 +188,11 @@ public class MainMenuManager : MonoBehaviour // Script to Handle Main Menu Funct
         stageSelection[levelIndex].levelStars[stageCollectedStarsCount - 1].SetActive(true);
 
     }
-    public void pa()
+    public void PlayPlayButtonAnimation()
     {
         playButton.GetComponent<Animation>().Play();
     }
-    public void sa()
+    public void StopPlayButtonAnimation()
     {
         playButton.GetComponent<Animation>().Stop();
     }
