@@ -213,11 +213,11 @@ public static partial class Scenes
         Tappable(tutorial.tutorialCompletePanel, "OK", tutorial.OnOkay);
         tutorial.LoadingPanel = Make("LoadingPanel", canvas, false);
         tutorial.loadingBar = Picture(tutorial.LoadingPanel, "LoadingBar", 0f);
-        tutorial.tih = Picture(canvas, "DragPanel").gameObject.AddComponent<TutorialInputHandler>();
-        tutorial.tih.car = car;
-        tutorial.tih.rotationHandler = 5f;
-        tutorial.tih.swipeBackDistance = 100f;
-        tutorial.tih.swipeRightLeftDistance = 4f;
+        tutorial.tutorialInputHandler = Picture(canvas, "DragPanel").gameObject.AddComponent<TutorialInputHandler>();
+        tutorial.tutorialInputHandler.car = car;
+        tutorial.tutorialInputHandler.rotationHandler = 5f;
+        tutorial.tutorialInputHandler.swipeBackDistance = 100f;
+        tutorial.tutorialInputHandler.swipeRightLeftDistance = 4f;
         // The finish lies off to the right: only a cart that has been steered reaches it.
         Zone("TurnZone", TrackTrigger.Kind.TurnZone, null, new Vector3(0f, 0f, 25f), new Vector3(30f, 20f, 4f));
         Zone("FinishZone", TrackTrigger.Kind.FinishZone, null, new Vector3(45f, 0f, 200f), new Vector3(60f, 20f, 400f));

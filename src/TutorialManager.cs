@@ -27,7 +27,7 @@ public class TutorialManager : MonoBehaviour
     public Text textBlock;
     public GameObject backButtton;
     public GameObject blocker;
-    public TutorialInputHandler tih;
+    public TutorialInputHandler tutorialInputHandler;
     public bool straightMoveComplete;
     public bool rotateNow;
     public float animationTextCompleteTime;
@@ -40,7 +40,7 @@ public class TutorialManager : MonoBehaviour
         instance = this;
         tutorialState = TutorialState.StraightMove;
         // Input stays off until each step's text and hint have shown.
-        tih.enabled = false;
+        tutorialInputHandler.enabled = false;
         Debug.Log(instance);
 
         // The back button is offered only to players who have finished the tutorial before.
@@ -74,10 +74,10 @@ public class TutorialManager : MonoBehaviour
 
         EnableStraightMoveHandAnimationAgain();
         yield return new WaitForSecondsRealtime(1f);
-        tih.enabled = true;
+        tutorialInputHandler.enabled = true;
         yield return new WaitUntil(() => straightMoveComplete);
         // Input is off between steps so no further drag counts until the rotation step starts.
-        tih.enabled = false;
+        tutorialInputHandler.enabled = false;
         textContainer.gameObject.SetActive(false);
         tutorialState = TutorialState.StraighMoveCompleted;
         yield return new WaitUntil(() => rotateNow);
@@ -92,14 +92,14 @@ public class TutorialManager : MonoBehaviour
         textGoAhead = false;
         EnableRotatetMoveHandAnimationAgain();
         yield return new WaitForSecondsRealtime(1f);
-        tih.enabled = true;
+        tutorialInputHandler.enabled = true;
         yield return null;
     }
 
     public void TutorialComplete()
     {
         backButtton.SetActive(false);
-        tih.enabled = false;
+        tutorialInputHandler.enabled = false;
         tutorialCompletePanel.SetActive(true);
         SoundManager.instance.PlayLevelCompleteSound();
     }
