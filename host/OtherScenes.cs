@@ -67,7 +67,7 @@ public static partial class Scenes
         go.AddComponent<AdjustCenterOfMass>().m_COM = car.m_CenterOfMass;
         car.pointer = Picture(go, "Gauge", 0f);
         car.amount = 10f;
-        car.sr = 60f;
+        car.rotationSmoothness = 60f;
         car.m_Downforce = 0.1f;
         go.transform.position = new Vector3(0f, 0.5f, 0f);
         FollowCamera(go.transform);

@@ -128,7 +128,7 @@ public static partial class Scenes
         car.m_CenterOfMass.transform.localPosition = new Vector3(0f, -0.3f, 0f);
         car.pointer = Picture(go, "LaunchGauge", 0f);
         car.amount = 10f;
-        car.sr = 60f;
+        car.rotationSmoothness = 60f;
         car.m_Downforce = 0.1f;
         PlayCarSound sound = go.AddComponent<PlayCarSound>();
         sound.accelClip = Clip("Engine", 1f);

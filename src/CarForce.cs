@@ -14,7 +14,7 @@ public class CarForce: MonoBehaviour
     public float angleDeg,m_Downforce;
     public Quaternion angle;
     public Vector3 rot;
-    public float sr;
+    public float rotationSmoothness;
     private bool allowRotation = false;
     private Rigidbody m_Rigidbody;
     private Quaternion deltaRotation;
@@ -85,7 +85,7 @@ public class CarForce: MonoBehaviour
             Debug.Log("Still setting the rotation");
 
             deltaRotation = Quaternion.Euler(m_Rigidbody.rotation.eulerAngles.x, angleDeg, m_Rigidbody.rotation.eulerAngles.z);
-            m_Rigidbody.rotation = Quaternion.Slerp(m_Rigidbody.rotation, deltaRotation, Time.deltaTime * sr);
+            m_Rigidbody.rotation = Quaternion.Slerp(m_Rigidbody.rotation, deltaRotation, Time.deltaTime * rotationSmoothness);
         }
     }
 
