@@ -25,7 +25,7 @@ public class SoundManager : MonoBehaviour
     public AudioSource unlockSoundSource;
 
     AudioSource audioSource;
-    public AudioSource[] temp;
+    public AudioSource[] allSources;
     void Awake()
     {
         Debug.Log("sound manager awake called");
@@ -92,19 +92,19 @@ public class SoundManager : MonoBehaviour
         // frame.
         DontDestroyOnLoad(gameObject);
     }
-    public void fix()
+    public void FindAllSources()
     {
         // Snapshot of every AudioSource in the loaded scenes; StopSound and ResumeSound act only
         // on this list, so it must be refreshed after a scene load.
-        temp = FindObjectsOfType<AudioSource>();
+        allSources = FindObjectsOfType<AudioSource>();
 
     }
     public void StopSound()
     {
         Debug.Log(backgroundSoundSource);
         backgroundSoundSource.mute = true;
-        // Throws if fix has not run yet, because temp is then null.
-        foreach (AudioSource audio in temp)
+        // Throws if FindAllSources has not run yet, because allSources is then null.
+        foreach (AudioSource audio in allSources)
         {
             // Entries destroyed since the snapshot compare equal to null and are skipped.
             if (audio != null)
@@ -118,7 +118,7 @@ public class SoundManager : MonoBehaviour
     public void ResumeSound()
     {
         backgroundSoundSource.mute = false;
-        foreach (AudioSource audio in temp)
+        foreach (AudioSource audio in allSources)
         {
             if (audio != null)
             {

@@ -217,7 +217,7 @@ public class GameTests : PlayTest
         Assert.Equal("GamePlay", Scene);
         Assert.Same(first, Get<SoundManager>());
         Assert.False(first.backgroundSoundSource.isPlaying);
-        first.fix();
+        first.FindAllSources();
         first.StopSound();
         Assert.True(first.backgroundSoundSource.mute && Source("Acceleration Sound").mute);
         Assert.True(first.gameObject.activeSelf && Find("Acceleration Sound").activeSelf);
