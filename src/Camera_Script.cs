@@ -36,7 +36,7 @@ public class Camera_Script : MonoBehaviour {
         // Height over width, read once at Start, so later resizes are ignored.
         aspectRatio = (float)Screen.height / Screen.width;
         // Tangent of half the camera's vertical field of view, in radians.
-        tanFov = Mathf.Tan((Mathf.PI / 180f) * gameObject.GetComponent<Camera>().fieldOfView / 2);
+        tanFov = Mathf.Tan(Mathf.Deg2Rad * gameObject.GetComponent<Camera>().fieldOfView / 2);
         var desiredRot = Quaternion.Euler(setRotation);
         gameObject.transform.rotation = desiredRot;
     }
@@ -52,7 +52,7 @@ public class Camera_Script : MonoBehaviour {
             // Mathf.Lerp clamps t, so deltaTime * smoothness of 1 or more snaps straight to the
             // target.
             float lerpX = Mathf.Lerp(oldPos.x, transTarget.x, Time.deltaTime * smootheness_X);
-            float _lerpY = Mathf.Lerp(oldPos.y, transTarget.y, Time.deltaTime * smoothness_Y);
+            float lerpY = Mathf.Lerp(oldPos.y, transTarget.y, Time.deltaTime * smoothness_Y);
             /** Here we are implanting the player X position for Y & Z Position
             **  Passing it through the middle 3d point and limit the X position 
             **/
@@ -62,13 +62,13 @@ public class Camera_Script : MonoBehaviour {
             }
             else
             {
-                var y = gameObject.transform.position;
+                var position = gameObject.transform.position;
                 // player1 and player2 must both be assigned when inputPlayerOutOfViewField is set.
                 Vector3 _distanceBetweenPlayers = player2.position - player1.position;
                 middlePoint = player1.position + 0.5f * _distanceBetweenPlayers;
                 // This X only shapes the direction below. The final position still takes lerpX.
-                y.x = middlePoint.x;
-                gameObject.transform.position = y;
+                position.x = middlePoint.x;
+                gameObject.transform.position = position;
 
                 distanceBetweenPlayers = _distanceBetweenPlayers.magnitude;
                 // This is the distance at which half the player gap fits the view. With players 10
@@ -87,7 +87,7 @@ public class Camera_Script : MonoBehaviour {
             }
 
 
-            transform.position = new Vector3(lerpX, _lerpY, lerpZ);
+            transform.position = new Vector3(lerpX, lerpY, lerpZ);
         }
     }
     #endregion

@@ -151,7 +151,7 @@ public class OtherSceneTests : PlayTest
         Start("RotationTesting");
         Run("wait 1");
         var framing = Get<Camera_Script>();
-        float distance = 10f / 2f * (1920f / 1080f) / Mathf.Tan(30f * Mathf.PI / 180f);
+        float distance = 10f / 2f * (1920f / 1080f) / Mathf.Tan(30f * Mathf.Deg2Rad);
         Assert.Equal(distance, framing.cameraDistance, 3);
         Assert.Equal(Vector3.zero, framing.middlePoint);
         Assert.Equal(distance + Camera_Script.DISTANCE_MARGIN, Vector3.Distance(framing.transform.position, Vector3.zero), 2);

@@ -166,7 +166,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
+        public const float Deg2Rad = (float)Math.PI / 180f;
         public const float Infinity = float.PositiveInfinity;
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
