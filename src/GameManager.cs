@@ -115,9 +115,7 @@ public class GameManager : MonoBehaviour
        
 
 
-        Scene currentScene = SceneManager.GetActiveScene();
-
-        sceneName = currentScene.name;
+        sceneName = SceneManager.GetActiveScene().name;
 
         // Only the scene named "GamePlay" builds a stage; any other scene runs the tutorial, and
         // Update does nothing there.

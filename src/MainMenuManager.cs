@@ -100,9 +100,7 @@ public class MainMenuManager : MonoBehaviour // Script to Handle Main Menu Funct
             SetUI(ui_State);
         }
 
-        Scene currentScene = SceneManager.GetActiveScene();
-
-        string sceneName = currentScene.name;
+        string sceneName = SceneManager.GetActiveScene().name;
         Debug.Log(sceneName);
         SoundManager.instance.changeSoundAccordingToScene(sceneName);
 

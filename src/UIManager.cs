@@ -59,10 +59,7 @@ public class UIManager : MonoBehaviour
         // Sets the scene's music from here, so SoundManager must already exist when this scene
         // loads.
         instance = this;
-        Scene scene = SceneManager.GetActiveScene();
-        string name = scene.name;
-
-        SoundManager.instance.changeSoundAccordingToScene(name);
+        SoundManager.instance.changeSoundAccordingToScene(SceneManager.GetActiveScene().name);
 
         ChangeUiState(UI_State.gameplay);
     }
