@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 12: the game's scenes played from the start as a player would.
+/// The game's scenes played from the start as a player would.
 /// </summary>
 public class GameTests : PlayTest
 {

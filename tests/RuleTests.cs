@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the game's jobs rest on: stars and best turns, unlock gates, the rewarded video,
+/// The rules the game rests on: stars and best turns, unlock gates, the rewarded video,
 /// pause, checkpoints and the wrong-way test.
 /// </summary>
 public class RuleTests : PlayTest
