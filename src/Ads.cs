@@ -28,7 +28,7 @@ public class Ads : MonoBehaviour
     /// <summary>
     /// Raises GameManager's rewardedCompleted after the ready video, or rewardedClosed with none.
     /// </summary>
-    public void Show_Rewarded_Vide0()
+    public void Show_Rewarded_Video()
     {
         if (rewardedReady)
         {

@@ -259,7 +259,7 @@ public class UIManager : MonoBehaviour
     }
     public void OnRewarded_WatchVideo()
     {
-        Ads.instance.Show_Rewarded_Vide0();
+        Ads.instance.Show_Rewarded_Video();
     }
 
     public void OnRewarded_NoThanks()
